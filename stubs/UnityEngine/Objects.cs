@@ -60,8 +60,9 @@ namespace UnityEngine {
 		/// </summary>
 		private static void Turn(ref float a, ref float b, float degrees) {
 			double radians = degrees * Math.PI / 180.0;
-			float turned = a * (float)Math.Cos(radians) - b * (float)Math.Sin(radians);
-			b = a * (float)Math.Sin(radians) + b * (float)Math.Cos(radians);
+			float cos = (float)Math.Cos(radians), sin = (float)Math.Sin(radians);
+			float turned = a * cos - b * sin;
+			b = a * sin + b * cos;
 			a = turned;
 		}
 		public Vector3 TransformDirection(Vector3 direction) {
