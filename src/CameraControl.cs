@@ -97,7 +97,7 @@ public class CameraControl : MonoBehaviour {
 		bool ctrlKey = Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl);
 		bool altKey = Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt);
 		bool specialKey = shiftKey || ctrlKey || altKey;
-		Vector3 inputMove = new Vector3(0.0f, 0.0f, 0.0f);
+		Vector3 inputMove = Vector3.zero;
 		Ray landscapeCameraInput;
 		RaycastHit landscapeCameraInputCollision;
 		bool hasCollidedWithTerrain = false;

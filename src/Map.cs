@@ -114,7 +114,7 @@ public class Map : MonoBehaviour {
 		messages.Add(new InfoMessage(message, color));
 	}
 	public static void DisplayMessage(string message) {
-		DisplayMessage(message, new Color(1.0f, 1.0f, 1.0f, 1.0f));
+		DisplayMessage(message, Color.white);
 	}
 	public float messageFullAlphaTime = 2.0f;
 	public float messageFullLifeTime = 5.0f;

@@ -43,7 +43,7 @@ public class MapSaveLoad : MonoBehaviour {
 			int numTriangles = Int32.Parse(lines[i++].Trim());
 			Debug.Log("Found " + numTriangles + " triangles.");
 			int[,] triangles = new int[numTriangles,4];
-			int[] numTrianglesPerMat = new int[14];
+			int[] numTrianglesPerMat = new int[mesh.subMeshCount];
 			int totTrianglesParsed = 0;
 			for (int j = 0; j < numTriangles; j++) {
 				string[] line = lines[i + j].Split(" "[0]);
