@@ -43,16 +43,16 @@ public class Map : MonoBehaviour {
 	public static void LoadMap(string path) {
 		Mesh mesh = MapSaveLoad.LoadMapFile(path);
 		if (mesh != null) {
-			MeshFilter goMapMesh = goMapStatic.GetComponent<MeshFilter>();
+			MeshFilter goMapMeshFilter = goMapStatic.GetComponent<MeshFilter>();
 			MeshCollider goMapMeshCollider = goMapStatic.GetComponent<MeshCollider>();
-			goMapMesh.mesh = mesh;
+			goMapMeshFilter.mesh = mesh;
 			// The mesh collider gets the same mesh so raycasts in CameraControl hit what is drawn,
 			// and vertices are cached for hit lookup and GL drawing.
-			goMapMesh.mesh.RecalculateBounds();
+			goMapMeshFilter.mesh.RecalculateBounds();
 			goMapMeshCollider.sharedMesh = mesh;
 			goMapMeshCollider.sharedMesh.RecalculateBounds();
 			currentMapPath = path;
-			vertices = goMapMesh.mesh.vertices;
+			vertices = goMapMeshFilter.mesh.vertices;
 			DisplayMessage("Map loaded successfully from "+currentMapPath, Color.green);
 		}
 	}
