@@ -7,10 +7,9 @@ public class SunRotation : MonoBehaviour {
 	void Update () {
 		if (mainScript.sunRotationOn) {
 			float rot = 10.0f;
-			Vector3 v = transform.localEulerAngles;
 			// The sun turns twice as fast while its z angle is between 105 and 255, so that part
 			// of the cycle passes more quickly.
-			if (v.z > 105) {
+			if (transform.localEulerAngles.z > 105) {
 				if (transform.localEulerAngles.z < 255) {
 					rot *= 2.0f;
 				}
