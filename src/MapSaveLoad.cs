@@ -18,7 +18,7 @@ public class MapSaveLoad : MonoBehaviour {
 		Mesh mesh = new Mesh();
 		mesh.subMeshCount = 14;
 		if (File.Exists(path)) {
-			String[] lines = System.IO.File.ReadAllLines(path);
+			String[] lines = File.ReadAllLines(path);
 			int i = 0;
 			int numVertices = Int32.Parse(lines[i++].Trim());
 			Debug.Log("Found " + numVertices + " vertices.");
