@@ -49,24 +49,24 @@ public class CameraControl : MonoBehaviour {
 			return "e" + Mathf.Min(id0, id1) + "_" + Mathf.Max(id0, id1);
 		} else {
 			// triangle marker
-			int[] temp = new int[3]{ id0, id1, id2 };
+			int[] sortedIds = new int[3]{ id0, id1, id2 };
 			int swap;
-			if (temp[1] > temp[2]) {
-				swap = temp[2];
-				temp[2] = temp[1];
-				temp[1] = swap;
+			if (sortedIds[1] > sortedIds[2]) {
+				swap = sortedIds[2];
+				sortedIds[2] = sortedIds[1];
+				sortedIds[1] = swap;
 			}
-			if (temp[0] > temp[1]) {
-				swap = temp[1];
-				temp[1] = temp[0];
-				temp[0] = swap;
+			if (sortedIds[0] > sortedIds[1]) {
+				swap = sortedIds[1];
+				sortedIds[1] = sortedIds[0];
+				sortedIds[0] = swap;
 			}
-			if (temp[1] > temp[2]) {
-				swap = temp[2];
-				temp[2] = temp[1];
-				temp[1] = swap;
+			if (sortedIds[1] > sortedIds[2]) {
+				swap = sortedIds[2];
+				sortedIds[2] = sortedIds[1];
+				sortedIds[1] = swap;
 			}
-			return "t" + temp[0] + "_" + temp[1] + "_" + temp[2];
+			return "t" + sortedIds[0] + "_" + sortedIds[1] + "_" + sortedIds[2];
 		}
 	}
 	public string CurrentElementId() {
